@@ -53,7 +53,7 @@ namespace CaseFiles.Tucker
             {
                 case 0:
                     {
-                        incapRoutine = SelectHeroToPlayCard(DecisionMaker, false, true, false, null, null, null, false, true);
+                        incapRoutine = GameController.SelectHeroToPlayCard(DecisionMaker, false, true, false, null, null, null, false, true);
                         break;
                     }
                 case 1:

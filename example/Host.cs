@@ -70,7 +70,7 @@ namespace CaseFiles.Example
                     GameController.QueueAnswer(argument);
                     return "";
                 case "move":
-                    Card moved = Find(string.Join(" ", parts.SkipLast(1)));
+                    Card moved = Find(string.Join(" ", parts.SkipLast(1)), new[] { "hand", "deck", "trash", "play area" }.Where(place => place != parts.Last()).ToArray());
                     Location destination = moved?.Owner.Locations.FirstOrDefault(location => location.Name == parts.Last());
                     routine = destination == null ? null : GameController.MoveCard(null, moved, destination);
                     break;

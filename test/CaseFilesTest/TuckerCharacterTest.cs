@@ -9,9 +9,10 @@ namespace CaseFilesTest
     // Each test drives the example host as a player would: queued answers, then a command.
     public class TuckerCharacterTest
     {
-        internal static Host Run(string characterCard, params string[] commands)
+        internal static Host Run(string characterCard, params string[] commands) => Run(new Host(characterCard), commands);
+
+        internal static Host Run(Host host, params string[] commands)
         {
-            Host host = new Host(characterCard);
             foreach (string command in commands)
             {
                 host.Run(command);

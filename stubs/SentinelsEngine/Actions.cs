@@ -70,24 +70,16 @@ namespace Handelabra.Sentinels.Engine.Model
 
     public class DiscardCardAction : GameAction
     {
-        public DiscardCardAction(Card cardToDiscard, CardSource cardSource) : base(cardSource)
+        public DiscardCardAction(CardSource cardSource) : base(cardSource)
         {
-            CardToDiscard = cardToDiscard;
         }
-
-        public Card CardToDiscard { get; }
     }
 
     public class MoveCardAction : GameAction
     {
-        public MoveCardAction(Card cardToMove, Location destination, CardSource cardSource) : base(cardSource)
+        public MoveCardAction(CardSource cardSource) : base(cardSource)
         {
-            CardToMove = cardToMove;
-            Destination = destination;
         }
-
-        public Card CardToMove { get; }
-        public Location Destination { get; }
     }
 
     public interface IDecision

@@ -101,8 +101,9 @@ namespace Handelabra.Sentinels.Engine.Controller
                 {
                     answers.Dequeue();
                 }
-                chosen.Add(pick ?? left[0]);
-                left.Remove(pick ?? left[0]);
+                pick ??= left[0];
+                chosen.Add(pick);
+                left.Remove(pick);
             }
             Log.Add($"{decision}: {(chosen.Count == 0 ? "none" : string.Join(", ", chosen))}");
             return chosen;
@@ -206,7 +207,7 @@ namespace Handelabra.Sentinels.Engine.Controller
             return PlayCard(card);
         }
 
-        public IEnumerator PlayCard(Card card, bool isPutIntoPlay = false, List<PlayCardAction> storedResults = null, CardSource cardSource = null)
+        private IEnumerator PlayCard(Card card, bool isPutIntoPlay = false, List<PlayCardAction> storedResults = null, CardSource cardSource = null)
         {
             PlayCardAction action = new PlayCardAction(card, cardSource);
             Log.Add(isPutIntoPlay ? $"{card.Owner.Name} puts {card} into play" : $"{card.Owner.Name} plays {card}");
@@ -289,7 +290,7 @@ namespace Handelabra.Sentinels.Engine.Controller
         {
             Put(card, destination);
             Log.Add($"{card} moves to {destination}");
-            storedResults?.Add(new MoveCardAction(card, destination, cardSource));
+            storedResults?.Add(new MoveCardAction(cardSource));
             yield break;
         }
 
@@ -405,7 +406,7 @@ namespace Handelabra.Sentinels.Engine.Controller
             {
                 Put(card, card.Owner.Trash);
                 Log.Add($"{hero.TurnTaker.Name} discards {card}");
-                storedResults?.Add(new DiscardCardAction(card, cardSource));
+                storedResults?.Add(new DiscardCardAction(cardSource));
             }
             yield break;
         }

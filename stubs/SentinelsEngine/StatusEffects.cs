@@ -41,7 +41,7 @@ namespace Handelabra.Sentinels.Engine.Model
         public void UntilStartOfNextTurn(TurnTaker turnTaker) => StartOfTurnExpiry = turnTaker;
         public void UntilThisTurnIsOver(Game game) => EndOfTurnExpiry = game.TurnIndex;
         protected abstract string What { get; }
-        public override string ToString() => $"{What} (from {CardSource?.Title}{(NumberOfUses != null ? $", {NumberOfUses} use(s)" : "")})";
+        public override string ToString() => $"{What} (from {CardSource?.Title ?? Identifier}{(NumberOfUses != null ? $", {NumberOfUses} use(s)" : "")})";
     }
 
     public abstract class DamageStatusEffect : StatusEffect

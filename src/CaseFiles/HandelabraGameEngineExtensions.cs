@@ -101,8 +101,8 @@ namespace CaseFiles
       if (targetResult != null && targetResult.SelectedCard != null)
       {
         IncreaseDamageStatusEffect increasedDamage = new IncreaseDamageStatusEffect(amountToIncrease);
-        increasedDamage.Identifier = $"IncreaseNextDamageDealtTo{targetResult.SelectedCard}ThanksTo{cardSource.Card.Identifier}";
-        increasedDamage.TargetCriteria.IsSpecificCard = targetResult.SelectedCard;
+        increasedDamage.Identifier = $"IncreaseNextDamageDealtBy{targetResult.SelectedCard}ThanksTo{cardSource.Card.Identifier}";
+        increasedDamage.SourceCriteria.IsSpecificCard = targetResult.SelectedCard;
         increasedDamage.NumberOfUses = numberOfUses;
         coroutine = gameController.AddStatusEffect(increasedDamage, true, cardSource);
         if (gameController.UseUnityCoroutines)

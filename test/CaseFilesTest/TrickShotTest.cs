@@ -36,10 +36,10 @@ namespace CaseFilesTest
         }
 
         [Fact]
-        public void CueIncreasesTheNextDamageToItsTargetOnceAndByPowerAHeroUsesAPower()
+        public void CueIncreasesTheNextDamageItsTargetDealsOnceAndByPowerAHeroUsesAPower()
         {
             Host host = Run("TuckerCharacter", "play Twin Pistols", "move Cue hand",
-                "choose Cue", "choose none", "choose Overlord", "choose Rookie", "power Twin Pistols 1");
+                "choose Cue", "choose none", "choose Tucker", "choose Rookie", "power Twin Pistols 1");
             Assert.Equal(5, Hero(host, "Rookie").Hand.Cards.Count());
             Run(host, "choose Overlord", "choose none", "power Tucker");
             Assert.Equal(37, HP(host, "Overlord"));

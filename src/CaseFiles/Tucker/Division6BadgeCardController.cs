@@ -16,10 +16,10 @@ namespace CaseFiles.Tucker
         public override void AddTriggers()
         {
             // The first time Tucker destroys a target each turn, a hero may draw a card
-            AddTrigger<DestroyCardAction>(new Func<DestroyCardAction, bool>(FirstTargetDestroyedThisTurnByTucker), new Func<DestroyCardAction, IEnumerator>(FirstTargetDestroyedThisTurnResponse), TriggerType.Hidden, TriggerTiming.After, ActionDescription.DestroyCard, false, true, null, false, null, null, false, false);
+            AddTrigger<DestroyCardAction>(FirstTargetDestroyedThisTurnByTucker, FirstTargetDestroyedThisTurnResponse, TriggerType.Hidden, TriggerTiming.After, ActionDescription.DestroyCard, false, true, null, false, null, null, false, false);
 
             // At the start of a hero's turn, this card may be destroyed to increase that hero's damage this turn
-            AddStartOfTurnTrigger((TurnTaker turnTaker) => turnTaker != null && turnTaker.IsHero && !turnTaker.IsIncapacitatedOrOutOfGame, new Func<PhaseChangeAction, IEnumerator>(StartOfHeroTurnResponse), new List<TriggerType>() { TriggerType.IncreaseDamage, TriggerType.DestroySelf});
+            AddStartOfTurnTrigger((TurnTaker turnTaker) => turnTaker != null && turnTaker.IsHero && !turnTaker.IsIncapacitatedOrOutOfGame, StartOfHeroTurnResponse, new List<TriggerType>() { TriggerType.IncreaseDamage, TriggerType.DestroySelf});
         }
 
 

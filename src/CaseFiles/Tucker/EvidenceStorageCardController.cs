@@ -15,8 +15,8 @@ namespace CaseFiles.Tucker
             SpecialStringMaker.ShowSpecialString(delegate ()
             {
                 string[] source = (from turnTaker in this.GameController.FindTurnTakersWhere(this.HeroesWithEquipmentCardInTrash, null)
-                                   select turnTaker.ToHero().Name).ToArray<string>();
-                Array.Sort<string>(source);
+                                   select turnTaker.ToHero().Name).ToArray();
+                Array.Sort(source);
                 if (source.Length == 0)
                 {
                     return "There are no Heroes with Equipment cards in their trash.";
@@ -27,7 +27,7 @@ namespace CaseFiles.Tucker
 
         public override IEnumerator Play()
         {
-            IEnumerator playRoutine = this.GameController.SelectTurnTakersAndDoAction(new SelectTurnTakersDecision(this.GameController, DecisionMaker, new LinqTurnTakerCriteria(this.HeroesWithEquipmentCardInTrash, "heroes with equipment in their trash"), SelectionType.MoveCard, new int?(2), false, new int?(0), true, false, null, null, null, GetCardSource(), null),
+            IEnumerator playRoutine = this.GameController.SelectTurnTakersAndDoAction(new SelectTurnTakersDecision(this.GameController, DecisionMaker, new LinqTurnTakerCriteria(this.HeroesWithEquipmentCardInTrash, "heroes with equipment in their trash"), SelectionType.MoveCard, 2, false, 0, true, false, null, null, null, GetCardSource(), null),
                 (TurnTaker turnTaker) => this.GameController.SelectCardFromLocationAndMoveIt(DecisionMaker, turnTaker.Trash, this.GameController.CardHasKeywordCriteria("equipment", false, false, null, null, false, false, false, null),
                 new MoveCardDestination[]
                 {

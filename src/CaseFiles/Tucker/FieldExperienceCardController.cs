@@ -16,14 +16,14 @@ namespace CaseFiles.Tucker
         public override void AddTriggers()
         {
             // Reduce damage dealt to Tucker by environment targets by 1
-            AddReduceDamageTrigger(new Func<DealDamageAction, bool>(IsEnvironmentTargetDamagingTucker), (DealDamageAction dealDamageAction) => 1);
+            AddReduceDamageTrigger(IsEnvironmentTargetDamagingTucker, (DealDamageAction dealDamageAction) => 1);
         }
 
         public override IEnumerator UsePower(int index = 0)
         {
             // Prevent the end of turn effects of one environment target
             SelectCardDecision selectCardDecision = new SelectCardDecision(GameController, DecisionMaker, SelectionType.RemoveStatusEffect, GameController.FindCardsWhere((Card card) => card != null && card.IsEnvironmentTarget && card.IsInPlay, true, GetCardSource(), null), true, false, null, null, null, null, null, false, true, GetCardSource(), null);
-            IEnumerator powerRoutine = GameController.SelectCardAndDoAction(selectCardDecision, new Func<SelectCardDecision, IEnumerator>(RemoveEndOfTurnEffectsResponse), true);
+            IEnumerator powerRoutine = GameController.SelectCardAndDoAction(selectCardDecision, RemoveEndOfTurnEffectsResponse, true);
             if (UseUnityCoroutines)
             {
                 yield return GameController.StartCoroutine(powerRoutine);

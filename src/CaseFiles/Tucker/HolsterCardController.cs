@@ -32,7 +32,7 @@ namespace CaseFiles.Tucker
             // If a Handgun was moved then it gives Tucker 3 HP
             if (base.DidMoveCard(movedCardResult))
             {
-                playRoutine = base.GameController.GainHP(base.CharacterCard, new int?(3), null, null, GetCardSource(null));
+                playRoutine = base.GameController.GainHP(base.CharacterCard, 3, null, null, GetCardSource(null));
                 if (base.UseUnityCoroutines)
                 {
                     yield return base.GameController.StartCoroutine(playRoutine);

@@ -59,7 +59,7 @@ namespace CaseFiles.Tucker
                 }
                 // Then deal 5 damage to another target
                 DamageSource damageSource = new DamageSource(base.GameController, base.CharacterCard);
-                playRoutine = base.GameController.SelectTargetsAndDealDamage(DecisionMaker, damageSource, 5, DamageType.Energy, new int?(1), false, new int?(1), false, false, false, (Card card) => card != CharacterCard, null, null, null, null, false,
+                playRoutine = base.GameController.SelectTargetsAndDealDamage(DecisionMaker, damageSource, 5, DamageType.Energy, 1, false, 1, false, false, false, (Card card) => card != CharacterCard, null, null, null, null, false,
                    null, null, false, null, GetCardSource());
                 if (base.UseUnityCoroutines)
                 {

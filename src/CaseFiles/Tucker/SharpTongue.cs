@@ -19,7 +19,7 @@ namespace CaseFiles.Tucker
             DamageSource source = new DamageSource(GameController, CharacterCard);
             List<SelectCardDecision> selectCardResult = new List<SelectCardDecision>();
             List<DealDamageAction> targetDamageResult = new List<DealDamageAction>();
-            IEnumerator playRoutine = GameController.SelectTargetsAndDealDamage(DecisionMaker, source, 1, DamageType.Sonic, new int?(1), false, new int?(1), selectTargetsDecisionResults: selectCardResult, storedResultsTarget: targetDamageResult, cardSource: GetCardSource());
+            IEnumerator playRoutine = GameController.SelectTargetsAndDealDamage(DecisionMaker, source, 1, DamageType.Sonic, 1, false, 1, selectTargetsDecisionResults: selectCardResult, storedResultsTarget: targetDamageResult, cardSource: GetCardSource());
             if (UseUnityCoroutines)
             {
                 yield return GameController.StartCoroutine(playRoutine);

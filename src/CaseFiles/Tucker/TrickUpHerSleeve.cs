@@ -15,12 +15,12 @@ namespace CaseFiles.Tucker
         }
         public override void AddTriggers()
         {
-            AddEndOfTurnTrigger((TurnTaker tt) => tt != null && tt == TurnTaker, new Func<PhaseChangeAction, IEnumerator>(EndOfTurnResponse), TriggerType.DrawCard);
+            AddEndOfTurnTrigger((TurnTaker tt) => tt != null && tt == TurnTaker, EndOfTurnResponse, TriggerType.DrawCard);
         }
         
         public override IEnumerator UsePower(int index = 0)
         {
-            SelectCardsDecision selectCardsDecision = new SelectCardsDecision(GameController, DecisionMaker, (Card card) => card != null && TurnTaker.Trash.Cards.Contains(card) && GameController.DoesCardContainKeyword(card, "trick-shot"), SelectionType.MoveCardToHand, new int?(3), false, new int?(0), cardSource: GetCardSource());
+            SelectCardsDecision selectCardsDecision = new SelectCardsDecision(GameController, DecisionMaker, (Card card) => card != null && TurnTaker.Trash.Cards.Contains(card) && GameController.DoesCardContainKeyword(card, "trick-shot"), SelectionType.MoveCardToHand, 3, false, 0, cardSource: GetCardSource());
             List<SelectCardDecision> selectCardResult = new List<SelectCardDecision>();
             IEnumerator powerRoutine = GameController.SelectCardsAndDoAction(selectCardsDecision, (SelectCardDecision selectCardDecision) => GameController.MoveCard(DecisionMaker, selectCardDecision.SelectedCard, TurnTaker.ToHero().Hand), selectCardResult, cardSource: GetCardSource());
             if (UseUnityCoroutines)

@@ -20,12 +20,12 @@ namespace CaseFiles.Tucker
                     {
                         // DealDamage 2 {Projectile}
                         DamageSource source = new DamageSource(GameController, CharacterCard);
-                        powerRoutine = GameController.SelectTargetsAndDealDamage(DecisionMaker, source, 2, DamageType.Projectile, new int?(2), false, new int?(0), cardSource: GetCardSource());
+                        powerRoutine = GameController.SelectTargetsAndDealDamage(DecisionMaker, source, 2, DamageType.Projectile, 2, false, 0, cardSource: GetCardSource());
                         break;
                     }
                 case 1:
                     {
-                        powerRoutine = GameController.SelectAndPlayCardsFromHand(DecisionMaker, 2, false, new int?(0), GameController.CardHasKeywordCriteria("trick-shot"), false, null, GetCardSource());
+                        powerRoutine = GameController.SelectAndPlayCardsFromHand(DecisionMaker, 2, false, 0, GameController.CardHasKeywordCriteria("trick-shot"), false, null, GetCardSource());
                         break;
                     }
                 default:

@@ -60,11 +60,7 @@ namespace CaseFiles.Tucker
                     }
                 case 1:
                     {
-                        SelectLocationDecision selectLocationDecision = new SelectLocationDecision(GameController, DecisionMaker, FindTurnTakersWhere(new Func<TurnTaker, bool>((TurnTaker turnTaker) => turnTaker != null && (turnTaker.IsHero || turnTaker.IsEnvironment) && !turnTaker.IsIncapacitatedOrOutOfGame)).Select(delegate (TurnTaker turnTaker)
-                        {
-                            LocationChoice result = new LocationChoice(turnTaker.Deck);
-                            return result;
-                        }), SelectionType.RevealCardsFromDeck, cardSource: GetCardSource());
+                        SelectLocationDecision selectLocationDecision = new SelectLocationDecision(GameController, DecisionMaker, FindTurnTakersWhere((TurnTaker turnTaker) => turnTaker != null && (turnTaker.IsHero || turnTaker.IsEnvironment) && !turnTaker.IsIncapacitatedOrOutOfGame).Select((TurnTaker turnTaker) => new LocationChoice(turnTaker.Deck)), SelectionType.RevealCardsFromDeck, cardSource: GetCardSource());
 
                         incapRoutine = GameController.SelectLocationAndDoAction(selectLocationDecision, (Location location) => RevealCard_DiscardItOrPutItOnDeck(DecisionMaker, TurnTakerController, location, false, false));
                         break;

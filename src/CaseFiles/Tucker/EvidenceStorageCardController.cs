@@ -14,14 +14,14 @@ namespace CaseFiles.Tucker
             // Show which heroes have Equipment in their trash
             SpecialStringMaker.ShowSpecialString(delegate ()
             {
-                string[] source = (from turnTaker in this.GameController.FindTurnTakersWhere(this.HeroesWithEquipmentCardInTrash, null)
-                                   select turnTaker.ToHero().Name).ToArray();
-                Array.Sort(source);
-                if (source.Length == 0)
+                string[] heroNames = (from turnTaker in this.GameController.FindTurnTakersWhere(this.HeroesWithEquipmentCardInTrash, null)
+                                      select turnTaker.ToHero().Name).ToArray();
+                Array.Sort(heroNames);
+                if (heroNames.Length == 0)
                 {
                     return "There are no Heroes with Equipment cards in their trash.";
                 }
-                return "Heroes with Equipment cards in their trash: " + string.Join(", ", source) + ".";
+                return "Heroes with Equipment cards in their trash: " + string.Join(", ", heroNames) + ".";
             }, null, null);
         }
 

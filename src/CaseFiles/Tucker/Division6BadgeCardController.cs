@@ -1,5 +1,4 @@
 using Handelabra.Sentinels.Engine.Model;
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using Handelabra.Sentinels.Engine.Controller;

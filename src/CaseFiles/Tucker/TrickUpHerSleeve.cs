@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Handelabra.Sentinels.Engine.Controller;
 using Handelabra.Sentinels.Engine.Model;
-using System;
 
 namespace CaseFiles.Tucker
 {
